@@ -262,6 +262,7 @@ public class myPlayController : MonoBehaviour
 	}
 	void gameOver()
 	{
+		myCar.isGameOver = true;
 		Time.timeScale = 0;
 		gameOverDg.SetActive(true);
 		
