@@ -404,7 +404,7 @@ public class menuController : MonoBehaviour
 		
 		
 		
-		int currentValue = PlayerPrefs.GetInt("volume", 1);
+		int currentValue = PlayerPrefs.GetInt("volume", 0);
 		if (currentValue == 0)
 		{
 			soundOn.SetActive(false);

@@ -153,7 +153,7 @@ void SetupTargetCounter(){
 				targetCounter.transform.rotation = Quaternion.Euler (358.88f , 62.53f, 	0.457f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 16.01f, 1.0f);
 				
-			}else if(menuController.seletecLevel==19 || (menuController.seletecLevel <=20)){
+			}else if(menuController.seletecLevel>=19 && (menuController.seletecLevel <=20)){
 				targetCounter.transform.position = new Vector3 (-35.344f , 	21.299f, 7.36f);
 				targetCounter.transform.rotation = Quaternion.Euler(358.88f , 62.53f, 	0.457f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 11.83f, 1.0f);

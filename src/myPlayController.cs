@@ -56,6 +56,8 @@ public class myPlayController : MonoBehaviour
 		myPlayController.isBrakeBtn = false;
 		myPlayController.isReverseBtn = false;
 		myPlayController.isLeftBtn = false;
+		myPlayController.isRightBtn = false;
+		VehicleStandardInput.steerInput = 0;
 		AdsManager.HideBanner();
 	}
 	void Update()

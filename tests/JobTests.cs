@@ -226,6 +226,11 @@ public class JobTests {
 		Assert.True(myPlayController.isRaceBtn && myPlayController.isBrakeBtn && myPlayController.isReverseBtn);
 		Play("click raceBtnUp; click brakeBtnUp; click reverseBtnUp");
 		Assert.False(myPlayController.isRaceBtn || myPlayController.isBrakeBtn || myPlayController.isReverseBtn);
+
+		// A steer button still held when the level restarts gets no release in the new scene.
+		Play("click rightSteerDown; wait 0.1; click pauseButton; click restartButton; wait 0.1");
+		Assert.False(myPlayController.isRightBtn);
+		Assert.Equal(0, VehicleStandardInput.steerInput);
 	}
 
 	[Fact]
