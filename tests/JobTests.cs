@@ -22,8 +22,6 @@ public class JobTests {
 		Engine.prefs.Clear();
 		Time.timeScale = 1;
 		AudioListener.volume = 1;
-		VehicleStandardInput.steerInput = 0;
-		myPlayController.isRightBtn = false;
 		typeof(menuController).GetField("isFad", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Program.Start();
 	}
