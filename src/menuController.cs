@@ -13,7 +13,7 @@ public class menuController : MonoBehaviour
 	/// Static so the chosen level survives the scene load and can be read by myCar and
 	/// myPlayController in the race scene.
 	/// </summary>
-	public static int seletecLevel;
+	public static int selectedLevel;
 
 	public GameObject loadingImage;
 	public GameObject settingDg;
@@ -91,7 +91,7 @@ public class menuController : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		seletecLevel = 0;
+		selectedLevel = 0;
 
 		ModeSelectionDg.SetActive(false);
 		isModeSelection = false;
@@ -425,7 +425,7 @@ public class menuController : MonoBehaviour
 	/// </summary>
 	public void LoadSelectedLevel(int levelNo)
 	{
-		seletecLevel = levelNo;
+		selectedLevel = levelNo;
 		Application.LoadLevel(1);
 		loadingImage.SetActive(true);
 		

@@ -77,36 +77,36 @@ public class myCar : MonoBehaviour {
 	/// </summary>
 	void SetLevelLap(){
 		for (int i = 1; i <= 30; i++) {
-			if(menuController.seletecLevel == i){ 
-				if(menuController.seletecLevel>=1 && menuController.seletecLevel <=15){
+			if(menuController.selectedLevel == i){ 
+				if(menuController.selectedLevel>=1 && menuController.selectedLevel <=15){
 				Levelrpm = i;
 				 }else{
-					  Levelrpm = (menuController.seletecLevel-15);
+					  Levelrpm = (menuController.selectedLevel-15);
 				 }
-			if(menuController.seletecLevel>=1 && (menuController.seletecLevel <4 )){
+			if(menuController.selectedLevel>=1 && (menuController.selectedLevel <4 )){
 				playControllerComponent.levelTime = (100);
-			}else if(menuController.seletecLevel ==4 || menuController.seletecLevel ==5){
+			}else if(menuController.selectedLevel ==4 || menuController.selectedLevel ==5){
 					playControllerComponent.levelTime = (120);
-			}else if(menuController.seletecLevel>=6 && menuController.seletecLevel <=8){
+			}else if(menuController.selectedLevel>=6 && menuController.selectedLevel <=8){
 					playControllerComponent.levelTime =(150);
-			}else if(menuController.seletecLevel>=9 && menuController.seletecLevel <=13){
+			}else if(menuController.selectedLevel>=9 && menuController.selectedLevel <=13){
 					playControllerComponent.levelTime = (160);
-			}else if(menuController.seletecLevel==14 || menuController.seletecLevel ==15){
+			}else if(menuController.selectedLevel==14 || menuController.selectedLevel ==15){
 					playControllerComponent.levelTime =(180);
 
 
 
-					}else if(menuController.seletecLevel==16 ){//BIKE START
+					}else if(menuController.selectedLevel==16 ){//BIKE START
 					playControllerComponent.levelTime = (60);
-					}else if(menuController.seletecLevel==17 || menuController.seletecLevel == 18){
+					}else if(menuController.selectedLevel==17 || menuController.selectedLevel == 18){
 					playControllerComponent.levelTime = (80);
-					}else if(menuController.seletecLevel == 19 || menuController.seletecLevel ==20){
+					}else if(menuController.selectedLevel == 19 || menuController.selectedLevel ==20){
 					playControllerComponent.levelTime =(90);
-					}else if(menuController.seletecLevel >= 21&& menuController.seletecLevel <=24){
+					}else if(menuController.selectedLevel >= 21&& menuController.selectedLevel <=24){
 					playControllerComponent.levelTime = (100);
-					}else if(menuController.seletecLevel >= 25 && menuController.seletecLevel <=28){
+					}else if(menuController.selectedLevel >= 25 && menuController.selectedLevel <=28){
 					playControllerComponent.levelTime =(120);
-					}else if(menuController.seletecLevel ==29|| menuController.seletecLevel == 30){
+					}else if(menuController.selectedLevel ==29|| menuController.selectedLevel == 30){
 					playControllerComponent.levelTime =(100);
 					}
 
@@ -123,23 +123,23 @@ public class myCar : MonoBehaviour {
 /// </summary>
 void SetupTargetCounter(){
 		for (int i = 1; i <=30; i++) {
-			if(menuController.seletecLevel>=1 && (menuController.seletecLevel <=5)){
+			if(menuController.selectedLevel>=1 && (menuController.selectedLevel <=5)){
 				targetCounter.transform.position = new Vector3 (-42.669f , 	16.4883f, -1.8199f);
 				targetCounter.transform.rotation = Quaternion.Euler(359.547f , 18.2512f, 	0.1999f);
 				targetCounter.transform.localScale = new Vector3 (0.25024f , 22.7029f, 1.0f);
 				
-			}else if(menuController.seletecLevel>=6 && (menuController.seletecLevel <=10)){
+			}else if(menuController.selectedLevel>=6 && (menuController.selectedLevel <=10)){
 				targetCounter.transform.position = new Vector3 (-42.669f , 	16.4883f, -1.8199f);
 				targetCounter.transform.rotation = Quaternion.Euler(359.547f , 18.2512f, 	0.1995f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 9.2799f, 1.0f);
 				
 				
-			}else if(menuController.seletecLevel>=11 && (menuController.seletecLevel <=13)){
+			}else if(menuController.selectedLevel>=11 && (menuController.selectedLevel <=13)){
 				targetCounter.transform.position = new Vector3 (-42.669f , 	22.942f, -1.8275f);
 				targetCounter.transform.rotation = Quaternion.Euler(359.547f , 17.8278f, 	1.1095f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 4.278f, 1.0f);
 				
-			}else if(menuController.seletecLevel==14 || (menuController.seletecLevel ==15)){
+			}else if(menuController.selectedLevel==14 || (menuController.selectedLevel ==15)){
 				targetCounter.transform.position = new Vector3 (-42.669f , 	25.96f, -1.8275f);
 				targetCounter.transform.rotation = Quaternion.Euler(359.547f , 17.8278f, 	1.1095f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 3.208f, 1.0f);
@@ -148,24 +148,24 @@ void SetupTargetCounter(){
 				
 				
 				
-			}else if(menuController.seletecLevel>=16 && (menuController.seletecLevel <=18)){//BIKE START
+			}else if(menuController.selectedLevel>=16 && (menuController.selectedLevel <=18)){//BIKE START
 				targetCounter.transform.position = new Vector3 (-35.144f, 	10.299f, 7.384f);
 				targetCounter.transform.rotation = Quaternion.Euler (358.88f , 62.53f, 	0.457f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 16.01f, 1.0f);
 				
-			}else if(menuController.seletecLevel>=19 && (menuController.seletecLevel <=20)){
+			}else if(menuController.selectedLevel>=19 && (menuController.selectedLevel <=20)){
 				targetCounter.transform.position = new Vector3 (-35.344f , 	21.299f, 7.36f);
 				targetCounter.transform.rotation = Quaternion.Euler(358.88f , 62.53f, 	0.457f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 11.83f, 1.0f);
 				
 				
-			}else if(menuController.seletecLevel>=21 && (menuController.seletecLevel <=24)){
+			}else if(menuController.selectedLevel>=21 && (menuController.selectedLevel <=24)){
 				targetCounter.transform.position = new Vector3 (-35.35f , 	20.45f, 7.384f);
 				targetCounter.transform.rotation = Quaternion.Euler(358.88f , 62.53f, 	0.457f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 7.01f, 1.0f);
 				
 				
-			}else if(menuController.seletecLevel>=25 && (menuController.seletecLevel <=30)){
+			}else if(menuController.selectedLevel>=25 && (menuController.selectedLevel <=30)){
 				targetCounter.transform.position = new Vector3 (-35.35f , 	23.45f, 7.384f);
 				targetCounter.transform.rotation = Quaternion.Euler(358.88f , 62.53f, 	0.457f);
 				targetCounter.transform.localScale = new Vector3 (0.2502f , 7.01f, 1.0f);

@@ -102,13 +102,13 @@ public class myPlayController : MonoBehaviour
 				// Progress only moves forward: it stores selected + 1 unless the saved value is
 				// already higher. With no bike save, the default of 16 means finishing 16 stores
 				// 17.
-				if (PlayerPrefs.GetInt("levelCompleteBike",16) <= menuController.seletecLevel)
-					PlayerPrefs.SetInt("levelCompleteBike",menuController.seletecLevel+1);
+				if (PlayerPrefs.GetInt("levelCompleteBike",16) <= menuController.selectedLevel)
+					PlayerPrefs.SetInt("levelCompleteBike",menuController.selectedLevel+1);
 			}
 			else
 			{
-				if (PlayerPrefs.GetInt("levelComplete") <= menuController.seletecLevel)
-					PlayerPrefs.SetInt("levelComplete",menuController.seletecLevel+1);
+				if (PlayerPrefs.GetInt("levelComplete") <= menuController.selectedLevel)
+					PlayerPrefs.SetInt("levelComplete",menuController.selectedLevel+1);
 			}
 			AdsManager.ShowStaticInterstitialUnityPriority();
 			
@@ -239,7 +239,7 @@ public class myPlayController : MonoBehaviour
 	public void nextButtonMethod()
 	{
 		// Going past 15 moves into the bike level range.
-		menuController.seletecLevel++;  
+		menuController.selectedLevel++;  
 		Application.LoadLevel(1);
 	}
 	void dec()

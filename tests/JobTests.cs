@@ -121,7 +121,7 @@ public class JobTests {
 
 		Play("click LoadSelectedLevel 1");
 		Assert.True(Active("loadingImage"));
-		Assert.Equal(1, menuController.seletecLevel);
+		Assert.Equal(1, menuController.selectedLevel);
 		Assert.Equal(1, Printed("AdsManager: AdMob interstitial shown"));
 		Assert.Equal(1, Printed("AdsManager: banner hidden"));
 		Play("wait 0.02");
@@ -260,7 +260,7 @@ public class JobTests {
 
 		StartWith("levelComplete", 15);
 		Play("click LoadSelectedLevel 15; wait 0.02; click nextButtonMethod; wait 1.02");
-		Assert.Equal(16, menuController.seletecLevel);
+		Assert.Equal(16, menuController.selectedLevel);
 		Assert.Equal("0 / 1", Text("lap"));
 		Assert.Equal("59", Text("timerText"));
 	}
