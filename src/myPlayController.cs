@@ -276,9 +276,7 @@ public class myPlayController : MonoBehaviour
 		
 		levelCompleteDg.SetActive(true);
 		
-		int __point = PlayerPrefs.GetInt("PlayerXP");
-		__point = __point + 3000;
-		PlayerPrefs.SetInt("PlayerXP", __point);
+		PlayerPrefs.SetInt("PlayerXP", PlayerPrefs.GetInt("PlayerXP") + 3000);
 		
 	}
 
