@@ -248,7 +248,7 @@ public class myPlayController : MonoBehaviour
 		
 		// Fraction of time left. Example: 90 of 120 seconds gives 0.75.
 		timeBar.fillAmount = (levelTime / givenTargetTime);
-		timerText.text = string.Empty + levelTime;
+		timerText.text = levelTime.ToString();
 		
 		if (levelTime <= 0)
 		{
