@@ -86,7 +86,7 @@ public class menuController : MonoBehaviour
 	/// Static, so it keeps its value across scene loads. It stays true until the first level load
 	/// shows an interstitial; after that, each return to the menu shows one in Start.
 	/// </summary>
-	static bool isFad = true;
+	static bool isFirstAd = true;
 
 	// Use this for initialization
 	void Start()
@@ -236,7 +236,7 @@ public class menuController : MonoBehaviour
 		}
 
 
-		if (! isFad)
+		if (! isFirstAd)
 		{
 			AdsManager.ShowAdmobInterstitial();
 		}
@@ -429,10 +429,10 @@ public class menuController : MonoBehaviour
 		Application.LoadLevel(1);
 		loadingImage.SetActive(true);
 		
-		if (isFad)
+		if (isFirstAd)
 		{
 			AdsManager.ShowAdmobInterstitial();
-			isFad = false;
+			isFirstAd = false;
 		}
 		AdsManager.HideBanner();
 	}

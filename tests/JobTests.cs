@@ -22,7 +22,7 @@ public class JobTests {
 		Engine.prefs.Clear();
 		Time.timeScale = 1;
 		AudioListener.volume = 1;
-		typeof(menuController).GetField("isFad", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		typeof(menuController).GetField("isFirstAd", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Program.Start();
 	}
 
