@@ -294,8 +294,6 @@ public class JobTests {
 		Assert.True(Engine.quit);
 	}
 
-	// The rules that the jobs rest on.
-
 	[Theory]
 	[InlineData(1, "0 / 1", "99", 22.7029f)]
 	[InlineData(15, "0 / 15", "179", 3.208f)]
